@@ -54,6 +54,13 @@ namespace SolnoVia
         void Clone([MarshalAs(UnmanagedType.Interface)] out IStream ppstm);
     }
     
+    [ComImportAttribute()]
+    [GuidAttribute("0C733A30-2A1C-11CE-ADE5-00AA0044773D")]
+    [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsIUnknown)]
+    public interface ISequentialStream
+    {
+    }
+    
     /// <summary>
     /// Dual interface: callable by vtable or by IDispatch, so the DispIds below must stay unchanged
     /// for late-bound callers.
@@ -98,6 +105,21 @@ namespace SolnoVia
         [DispIdAttribute(8)]
         [MethodImplAttribute(MethodImplOptions.InternalCall)]
         void ToFile([MarshalAs(UnmanagedType.BStr)] string Filename);
+    }
+    
+    [ComImportAttribute()]
+    [DefaultMemberAttribute("Text")]
+    [GuidAttribute("A0B1B1C4-6F57-43E4-84AB-2F36061D5295")]
+    [CoClassAttribute(typeof(StreamBlobClass))]
+    public interface StreamBlob : IStreamBlob
+    {
+    }
+    
+    [ComImportAttribute()]
+    [TypeLibTypeAttribute(((short)(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDual)))]
+    [GuidAttribute("E9BFD151-51F0-4369-B627-9D00CEE1632E")]
+    public interface ICertificate
+    {
     }
     
     /// <summary>
@@ -163,6 +185,76 @@ namespace SolnoVia
         [DispIdAttribute(21)]
         [MethodImplAttribute(MethodImplOptions.InternalCall)]
         void SignEXE([MarshalAs(UnmanagedType.Interface)] Blob Data, [MarshalAs(UnmanagedType.Interface)] Blob OutBlob, [In()] [Optional()] [MarshalAs(UnmanagedType.Struct)] object TimestampURL, [In()] [Optional()] [MarshalAs(UnmanagedType.Struct)] object Description, [In()] [Optional()] [MarshalAs(UnmanagedType.Struct)] object URL);
+    }
+    
+    [ComImportAttribute()]
+    [DefaultMemberAttribute("type")]
+    [GuidAttribute("2BBC5DFE-D812-4132-B788-88F58AF81B66")]
+    [CoClassAttribute(typeof(solmenixCryptComClass))]
+    public interface solmenixCryptCom : IwodCryptCom, _IwodCryptCOMEvents_Event
+    {
+    }
+    
+    [ComImportAttribute()]
+    [TypeLibTypeAttribute(((short)(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDual)))]
+    [DefaultMemberAttribute("Text")]
+    [GuidAttribute("3CCE904A-CFAB-48D0-B14F-03BFA3678AA5")]
+    public interface IMemBlob
+    {
+        
+        [DispIdAttribute(1)]
+        [MethodImplAttribute(MethodImplOptions.InternalCall)]
+        [return: MarshalAs(UnmanagedType.BStr)]
+        string ToBase64();
+        
+        [DispIdAttribute(2)]
+        [MethodImplAttribute(MethodImplOptions.InternalCall)]
+        [return: MarshalAs(UnmanagedType.BStr)]
+        string ToHex();
+        
+        [DispIdAttribute(3)]
+        [MethodImplAttribute(MethodImplOptions.InternalCall)]
+        void FromBase64([MarshalAs(UnmanagedType.BStr)] string Data);
+        
+        [DispIdAttribute(4)]
+        [MethodImplAttribute(MethodImplOptions.InternalCall)]
+        void FromHex([MarshalAs(UnmanagedType.BStr)] string Data);
+        
+        [DispIdAttribute(5)]
+        [MethodImplAttribute(MethodImplOptions.InternalCall)]
+        System.Array ToArray();
+        
+        [DispIdAttribute(6)]
+        [MethodImplAttribute(MethodImplOptions.InternalCall)]
+        void FromArray([In()] [Out()] ref System.Array DataArray);
+        
+        [DispIdAttribute(7)]
+        [MethodImplAttribute(MethodImplOptions.InternalCall)]
+        void FromFile([MarshalAs(UnmanagedType.BStr)] string Filename);
+        
+        [DispIdAttribute(8)]
+        [MethodImplAttribute(MethodImplOptions.InternalCall)]
+        void ToFile([MarshalAs(UnmanagedType.BStr)] string Filename);
+        
+        [DispIdAttribute(9)]
+        [MethodImplAttribute(MethodImplOptions.InternalCall)]
+        void FromStream([In()] [MarshalAs(UnmanagedType.Interface)] IStream Stream);
+        
+        [DispIdAttribute(10)]
+        [MethodImplAttribute(MethodImplOptions.InternalCall)]
+        void ToStream([In()] [MarshalAs(UnmanagedType.Interface)] IStream Stream);
+        
+        [DispIdAttribute(11)]
+        [MethodImplAttribute(MethodImplOptions.InternalCall)]
+        void FromFilePart([MarshalAs(UnmanagedType.BStr)] string Filename, int Start, int Length);
+    }
+    
+    [ComImportAttribute()]
+    [DefaultMemberAttribute("Text")]
+    [GuidAttribute("3CCE904A-CFAB-48D0-B14F-03BFA3678AA5")]
+    [CoClassAttribute(typeof(MemBlobClass))]
+    public interface MemBlob : IMemBlob
+    {
     }
     
     /// <summary>

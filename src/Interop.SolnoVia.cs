@@ -278,6 +278,62 @@ namespace SolnoVia
 	}
 
 	[ComImport]
+	[Guid("25066AD1-FAD5-452B-94EB-EE933E010692")]
+	[CoClass(typeof(BlobClass))]
+	public interface Blob : IBlob
+	{
+	}
+
+	[ComImport]
+	[DefaultMember("Text")]
+	[TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
+	[Guid("146C500D-27EF-4AE6-83D5-CA9921E803A7")]
+	public interface IFileBlob
+	{
+		[MethodImpl(MethodImplOptions.InternalCall)]
+		[DispId(3)]
+		[return: MarshalAs(UnmanagedType.BStr)]
+		string ToBase64();
+
+		[MethodImpl(MethodImplOptions.InternalCall)]
+		[DispId(4)]
+		[return: MarshalAs(UnmanagedType.BStr)]
+		string ToHex();
+
+		[MethodImpl(MethodImplOptions.InternalCall)]
+		[DispId(5)]
+		void FromBase64([MarshalAs(UnmanagedType.BStr)] string Data);
+
+		[MethodImpl(MethodImplOptions.InternalCall)]
+		[DispId(6)]
+		void FromHex([MarshalAs(UnmanagedType.BStr)] string Data);
+
+		[MethodImpl(MethodImplOptions.InternalCall)]
+		[DispId(7)]
+		Array ToArray();
+
+		[MethodImpl(MethodImplOptions.InternalCall)]
+		[DispId(8)]
+		void FromArray([In][Out] ref Array DataArray);
+
+		[MethodImpl(MethodImplOptions.InternalCall)]
+		[DispId(10)]
+		void FromStream([In][MarshalAs(UnmanagedType.Interface)] IStream Stream);
+
+		[MethodImpl(MethodImplOptions.InternalCall)]
+		[DispId(11)]
+		void ToStream([In][MarshalAs(UnmanagedType.Interface)] IStream Stream);
+	}
+
+	[ComImport]
+	[DefaultMember("Text")]
+	[Guid("146C500D-27EF-4AE6-83D5-CA9921E803A7")]
+	[CoClass(typeof(FileBlobClass))]
+	public interface FileBlob : IFileBlob
+	{
+	}
+
+	[ComImport]
 	[ClassInterface(ClassInterfaceType.None)]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
 	[Guid("CC75163E-4C2A-4BB4-97E2-AEA388010F95")]

@@ -29,4 +29,15 @@ namespace SolnoVia
         [DispId(0)]
         void Done();
     }
+    
+    [ComEventInterfaceAttribute(typeof(_IwodCryptCOMEvents), typeof(_IwodCryptCOMEvents_EventProvider))]
+    [TypeLibTypeAttribute(((short)(TypeLibTypeFlags.FHidden)))]
+    [ComVisibleAttribute(false)]
+    public interface _IwodCryptCOMEvents_Event
+    {
+        
+        event _IwodCryptCOMEvents_ProgressEventHandler Progress;
+        
+        event _IwodCryptCOMEvents_DoneEventHandler Done;
+    }
 }

@@ -60,5 +60,11 @@ namespace SolnoVia
         [MethodImplAttribute(MethodImplOptions.InternalCall)]
         [DispIdAttribute(21)]
         public virtual extern void SignEXE([MarshalAs(UnmanagedType.Interface)] Blob Data, [MarshalAs(UnmanagedType.Interface)] Blob OutBlob, [In()] [Optional()] [MarshalAs(UnmanagedType.Struct)] object TimestampURL, [In()] [Optional()] [MarshalAs(UnmanagedType.Struct)] object Description, [In()] [Optional()] [MarshalAs(UnmanagedType.Struct)] object URL);
+        
+        [method: MethodImplAttribute(MethodImplOptions.InternalCall)]
+        public virtual extern event _IwodCryptCOMEvents_ProgressEventHandler Progress;
+        
+        [method: MethodImplAttribute(MethodImplOptions.InternalCall)]
+        public virtual extern event _IwodCryptCOMEvents_DoneEventHandler Done;
     }
 }
