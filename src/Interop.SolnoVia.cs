@@ -80,13 +80,13 @@ namespace SolnoVia
 			m_DoneDelegate = null;
 		}
 
-		public void Progress(int a, int b)
+		public void Progress(int Position, int Total)
 		{
 			// A helper created for a Done subscription has no progress delegate, so it ignores
 			// progress calls.
 			if (m_ProgressDelegate != null)
 			{
-				m_ProgressDelegate(a, b);
+				m_ProgressDelegate(Position, Total);
 			}
 		}
 
