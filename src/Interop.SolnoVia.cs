@@ -113,28 +113,8 @@ namespace SolnoVia
 		/// </summary>
 		private void Init()
 		{
-			System.Runtime.InteropServices.ComTypes.IConnectionPoint ppCP = null;
-			Guid riid = new Guid(new byte[16]
-			{
-				233,
-				192,
-				96,
-				19,
-				50,
-				218,
-				139,
-				75,
-				157,
-				245,
-				36,
-				215,
-				6,
-				18,
-				8,
-				68
-			});
-			m_ConnectionPointContainer.FindConnectionPoint(ref riid, out ppCP);
-			m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)ppCP;
+			Guid riid = typeof(_IwodCryptCOMEvents).GUID;
+			m_ConnectionPointContainer.FindConnectionPoint(ref riid, out m_ConnectionPoint);
 			m_aEventSinkHelpers = new System.Collections.ArrayList();
 		}
 
@@ -151,11 +131,9 @@ namespace SolnoVia
 						Init();
 					}
 					_IwodCryptCOMEvents_SinkHelper helper = new _IwodCryptCOMEvents_SinkHelper();
-					int pdwCookie = 0;
 					// Advise runs before the delegate is stored. A callback arriving in between
 					// finds a null delegate and is ignored.
-					m_ConnectionPoint.Advise(helper, out pdwCookie);
-					helper.m_dwCookie = pdwCookie;
+					m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
 					helper.m_ProgressDelegate = value;
 					m_aEventSinkHelpers.Add(helper);
 				}
@@ -215,9 +193,7 @@ namespace SolnoVia
 						Init();
 					}
 					_IwodCryptCOMEvents_SinkHelper helper = new _IwodCryptCOMEvents_SinkHelper();
-					int pdwCookie = 0;
-					m_ConnectionPoint.Advise(helper, out pdwCookie);
-					helper.m_dwCookie = pdwCookie;
+					m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
 					helper.m_DoneDelegate = value;
 					m_aEventSinkHelpers.Add(helper);
 				}
