@@ -147,34 +147,25 @@ namespace SolnoVia
 					if (m_aEventSinkHelpers != null)
 					{
 						int count = m_aEventSinkHelpers.Count;
-						int num = 0;
-						if (num < count)
+						for (int i = 0; i < count; i++)
 						{
-							while (true)
+							_IwodCryptCOMEvents_SinkHelper helper = (_IwodCryptCOMEvents_SinkHelper)m_aEventSinkHelpers[i];
+							// Only the first helper whose delegate equals the handler is
+							// removed. A handler added twice needs two removes.
+							if (helper.m_ProgressDelegate != null && helper.m_ProgressDelegate.Equals(value))
 							{
-								_IwodCryptCOMEvents_SinkHelper helper = (_IwodCryptCOMEvents_SinkHelper)m_aEventSinkHelpers[num];
-								// Only the first helper whose delegate equals the handler is
-								// removed. A handler added twice needs two removes.
-								if (helper.m_ProgressDelegate != null && helper.m_ProgressDelegate.Equals(value))
+								m_aEventSinkHelpers.RemoveAt(i);
+								m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+								// The count was taken before RemoveAt, so 1 means the list is
+								// now empty. Nulling both fields makes the next add run Init
+								// again.
+								if (count <= 1)
 								{
-									m_aEventSinkHelpers.RemoveAt(num);
-									m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-									// The count was taken before RemoveAt, so 1 means the list is
-									// now empty. Nulling both fields makes the next add run Init
-									// again.
-									if (count <= 1)
-									{
-										Marshal.ReleaseComObject(m_ConnectionPoint);
-										m_ConnectionPoint = null;
-										m_aEventSinkHelpers = null;
-									}
-									break;
+									Marshal.ReleaseComObject(m_ConnectionPoint);
+									m_ConnectionPoint = null;
+									m_aEventSinkHelpers = null;
 								}
-								num++;
-								if (num >= count)
-								{
-									break;
-								}
+								break;
 							}
 						}
 					}
@@ -205,29 +196,20 @@ namespace SolnoVia
 					if (m_aEventSinkHelpers != null)
 					{
 						int count = m_aEventSinkHelpers.Count;
-						int num = 0;
-						if (num < count)
+						for (int i = 0; i < count; i++)
 						{
-							while (true)
+							_IwodCryptCOMEvents_SinkHelper helper = (_IwodCryptCOMEvents_SinkHelper)m_aEventSinkHelpers[i];
+							if (helper.m_DoneDelegate != null && helper.m_DoneDelegate.Equals(value))
 							{
-								_IwodCryptCOMEvents_SinkHelper helper = (_IwodCryptCOMEvents_SinkHelper)m_aEventSinkHelpers[num];
-								if (helper.m_DoneDelegate != null && helper.m_DoneDelegate.Equals(value))
+								m_aEventSinkHelpers.RemoveAt(i);
+								m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+								if (count <= 1)
 								{
-									m_aEventSinkHelpers.RemoveAt(num);
-									m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-									if (count <= 1)
-									{
-										Marshal.ReleaseComObject(m_ConnectionPoint);
-										m_ConnectionPoint = null;
-										m_aEventSinkHelpers = null;
-									}
-									break;
+									Marshal.ReleaseComObject(m_ConnectionPoint);
+									m_ConnectionPoint = null;
+									m_aEventSinkHelpers = null;
 								}
-								num++;
-								if (num >= count)
-								{
-									break;
-								}
+								break;
 							}
 						}
 					}
