@@ -66,7 +66,7 @@ namespace SolnoVia
     /// for late-bound callers.
     /// </summary>
     [ComImportAttribute()]
-    [TypeLibTypeAttribute(((short)(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDual)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDual)]
     [DefaultMemberAttribute("Text")]
     [GuidAttribute("A0B1B1C4-6F57-43E4-84AB-2F36061D5295")]
     public interface IStreamBlob
@@ -116,7 +116,7 @@ namespace SolnoVia
     }
     
     [ComImportAttribute()]
-    [TypeLibTypeAttribute(((short)(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDual)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDual)]
     [GuidAttribute("E9BFD151-51F0-4369-B627-9D00CEE1632E")]
     public interface ICertificate
     {
@@ -127,7 +127,7 @@ namespace SolnoVia
     /// library, so they must not be renumbered to match declaration order.
     /// </summary>
     [ComImportAttribute()]
-    [TypeLibTypeAttribute(((short)(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDual)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDual)]
     [DefaultMemberAttribute("type")]
     [GuidAttribute("2BBC5DFE-D812-4132-B788-88F58AF81B66")]
     public interface IwodCryptCom
@@ -196,7 +196,7 @@ namespace SolnoVia
     }
     
     [ComImportAttribute()]
-    [TypeLibTypeAttribute(((short)(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDual)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDual)]
     [DefaultMemberAttribute("Text")]
     [GuidAttribute("3CCE904A-CFAB-48D0-B14F-03BFA3678AA5")]
     public interface IMemBlob
@@ -275,7 +275,7 @@ namespace SolnoVia
     /// members forward to the COM interface.
     /// </summary>
     [ComImportAttribute()]
-    [TypeLibTypeAttribute(((short)(TypeLibTypeFlags.FCanCreate)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FCanCreate)]
     [ClassInterfaceAttribute(ClassInterfaceType.None)]
     [DefaultMemberAttribute("Text")]
     [GuidAttribute("E085F26D-513A-4B92-98B0-5E50B71E7638")]
@@ -330,7 +330,7 @@ namespace SolnoVia
     }
     
     [ComImportAttribute()]
-    [TypeLibTypeAttribute(((short)(TypeLibTypeFlags.FCanCreate)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FCanCreate)]
     [ClassInterfaceAttribute(ClassInterfaceType.None)]
     [DefaultMemberAttribute("Text")]
     [GuidAttribute("D3E6DAC0-2311-4030-A69C-467A8F9F7378")]

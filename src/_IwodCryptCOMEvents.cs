@@ -11,7 +11,7 @@ namespace SolnoVia
     /// </summary>
     [ComImportAttribute()]
     [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsIDispatch)]
-    [TypeLibTypeAttribute(((short)(TypeLibTypeFlags.FDispatchable)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FDispatchable)]
     [DefaultMemberAttribute("Done")]
     [GuidAttribute("1360C0E9-DA32-4B8B-9DF5-24D706120844")]
     public interface _IwodCryptCOMEvents
@@ -31,7 +31,7 @@ namespace SolnoVia
     }
     
     [ComEventInterfaceAttribute(typeof(_IwodCryptCOMEvents), typeof(_IwodCryptCOMEvents_EventProvider))]
-    [TypeLibTypeAttribute(((short)(TypeLibTypeFlags.FHidden)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FHidden)]
     [ComVisibleAttribute(false)]
     public interface _IwodCryptCOMEvents_Event
     {

@@ -12,7 +12,7 @@ namespace SolnoVia
     /// runtime uses it to connect Progress and Done subscriptions to the native connection point.
     /// </summary>
     [ComImportAttribute()]
-    [TypeLibTypeAttribute(((short)(TypeLibTypeFlags.FCanCreate)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FCanCreate)]
     [ClassInterfaceAttribute(ClassInterfaceType.None)]
     [DefaultMemberAttribute("type")]
     [GuidAttribute("BCE0DEB0-A4D9-4FB6-B341-095795BD01E0")]
