@@ -56,8 +56,8 @@ namespace SolnoVia.Stubs
 		/// </summary>
 		private byte[] Read(Blob blob)
 		{
-			int total = blob.Seek(0, 2);
-			blob.Seek(0, 0);
+			int total = blob.Seek(0, (int)SeekOrigin.End);
+			blob.Seek(0, (int)SeekOrigin.Begin);
 			var bytes = new MemoryStream();
 			while (bytes.Length < total)
 			{

@@ -89,9 +89,9 @@ namespace Tests
 			Assert.Equal("Cgs=", stream.ToBase64());
 
 			Blob blob = (Blob)Hex("010203");
-			Assert.Equal(3, blob.Seek(0, 2));
+			Assert.Equal(3, blob.Seek(0, (int)SeekOrigin.End));
 			blob.SetSize(1);
-			Assert.Equal(1, blob.Seek(0, 1));
+			Assert.Equal(1, blob.Seek(0, (int)SeekOrigin.Current));
 		}
 
 		[Fact]
